@@ -236,7 +236,7 @@ namespace Micro.Repository.Core
             return data;
         }
 
-        public IEnumerable<TModel> GetAll(out int totalCount, 
+        public IEnumerable<TModel> GetAll(ref int totalCount, 
             Expression<Func<TEntity, bool>> filter,
             Func<IQueryable<TEntity>, IOrderedQueryable<TEntity>> orderBy,
             string includeProperties,
@@ -352,7 +352,7 @@ namespace Micro.Repository.Core
             int totalCount = 0;
             // totalCount is set by GetAll before the PagedList is built, because the arguments are
             // evaluated left to right.
-            return new PagedList<TModel>(GetAll(out totalCount, filter, orderBy, includeProperties, pageNumber, pageSize, mapping),
+            return new PagedList<TModel>(GetAll(ref totalCount, filter, orderBy, includeProperties, pageNumber, pageSize, mapping),
                 pageNumber, pageSize, totalCount);
         }
 

@@ -29,7 +29,7 @@ namespace Micro.Repository.Core
         /// <summary>
         /// totalCount is 0 and the result is null when the requested page is past the last page.
         /// </summary>
-        IEnumerable<TModel> GetAll(out int totalCount,
+        IEnumerable<TModel> GetAll(ref int totalCount,
             Expression<Func<TEntity, bool>> filter = null,
             Func<IQueryable<TEntity>, IOrderedQueryable<TEntity>> orderBy = null,
             string includeProperties = "", int pageNumber = 1, int pageSize = 10, 

@@ -1,0 +1,9 @@
+using System;
+
+namespace Micro.Common.Log
+{
+    public interface ILogEngine
+    {
+        void OnException(Exception ex);
+    }
+}

@@ -1,0 +1,10 @@
+namespace Micro.DBContext.Model.Models
+{
+    public class PieceCategory
+    {
+        public int id { get; set; }
+        public string title { get; set; }
+        public bool? isPublished { get; set; }
+        public bool? isDeleted { get; set; }
+    }
+}
