@@ -18,31 +18,20 @@ namespace EntityFramework.BulkExtensions.Operations
         public static void BulkInsert<T>(this DbContext context, IEnumerable<T> entities) where T : class
         {
             var objectContext = ((IObjectContextAdapter)context).ObjectContext;
-            var table = TableMap.For(objectContext, typeof(T));
-            foreach (var entity in entities)
-            {
-                table.Insert(objectContext, entity);
-            }
+            TableMap.For(objectContext, typeof(T)).Insert(objectContext, entities);
         }
 
         public static void BulkUpdate<T>(this DbContext context, IEnumerable<T> entities) where T : class
         {
             var objectContext = ((IObjectContextAdapter)context).ObjectContext;
             var table = TableMap.For(objectContext, typeof(T));
-            foreach (var entity in entities)
-            {
-                table.Update(objectContext, entity, table.Columns);
-            }
+            table.Update(objectContext, entities, table.Columns);
         }
 
         public static void BulkDelete<T>(this DbContext context, IEnumerable<T> entities) where T : class
         {
             var objectContext = ((IObjectContextAdapter)context).ObjectContext;
-            var table = TableMap.For(objectContext, typeof(T));
-            foreach (var entity in entities)
-            {
-                table.Delete(objectContext, entity);
-            }
+            TableMap.For(objectContext, typeof(T)).Delete(objectContext, entities);
         }
     }
 
@@ -75,23 +64,23 @@ namespace EntityFramework.BulkExtensions.Operations
             return map;
         }
 
-        public void Insert(ObjectContext context, object entity)
+        public void Insert(ObjectContext context, IEnumerable<object> entities)
         {
             var columns = Keys.Concat(Columns).Except(Generated).ToList();
             Execute(context, "INSERT INTO [" + Table + "] (" + string.Join(", ", columns.Select(c => "[" + c.Value + "]")) + ") VALUES ("
-                + string.Join(", ", columns.Select((c, i) => "{" + i + "}")) + ")", entity, columns);
+                + string.Join(", ", columns.Select((c, i) => "{" + i + "}")) + ")", entities, columns);
         }
 
-        public void Update(ObjectContext context, object entity, IEnumerable<KeyValuePair<PropertyInfo, string>> set)
+        public void Update(ObjectContext context, IEnumerable<object> entities, IEnumerable<KeyValuePair<PropertyInfo, string>> set)
         {
             var columns = set.Concat(Keys).ToList();
             Execute(context, "UPDATE [" + Table + "] SET " + string.Join(", ", set.Select((c, i) => "[" + c.Value + "] = {" + i + "}"))
-                + Where(set.Count()), entity, columns);
+                + Where(set.Count()), entities, columns);
         }
 
-        public void Delete(ObjectContext context, object entity)
+        public void Delete(ObjectContext context, IEnumerable<object> entities)
         {
-            Execute(context, "DELETE FROM [" + Table + "]" + Where(0), entity, Keys);
+            Execute(context, "DELETE FROM [" + Table + "]" + Where(0), entities, Keys);
         }
 
         string Where(int first)
@@ -99,9 +88,15 @@ namespace EntityFramework.BulkExtensions.Operations
             return " WHERE " + string.Join(" AND ", Keys.Select((c, i) => "[" + c.Value + "] = {" + (first + i) + "}"));
         }
 
-        static void Execute(ObjectContext context, string sql, object entity, IEnumerable<KeyValuePair<PropertyInfo, string>> columns)
+        /// <summary>
+        /// Runs the one statement for each entity, with that entity's column values.
+        /// </summary>
+        static void Execute(ObjectContext context, string sql, IEnumerable<object> entities, IEnumerable<KeyValuePair<PropertyInfo, string>> columns)
         {
-            context.ExecuteStoreCommand(sql, columns.Select(c => c.Key.GetValue(entity) ?? DBNull.Value).ToArray());
+            foreach (var entity in entities)
+            {
+                context.ExecuteStoreCommand(sql, columns.Select(c => c.Key.GetValue(entity) ?? DBNull.Value).ToArray());
+            }
         }
     }
 }

@@ -28,17 +28,16 @@ namespace Z.EntityFramework.Plus
             {
                 var values = factory(row);
                 set.ForEach(c => c.Key.SetValue(row, c.Key.GetValue(values)));
-                table.Update(context, row, set);
             }
+            table.Update(context, rows, set);
             return rows.Count;
         }
 
         public static int Delete<T>(this IQueryable<T> query) where T : class
         {
             var context = ContextOf(query);
-            var table = TableMap.For(context, typeof(T));
             var rows = query.AsNoTracking().ToList();
-            rows.ForEach(row => table.Delete(context, row));
+            TableMap.For(context, typeof(T)).Delete(context, rows);
             return rows.Count;
         }
 
