@@ -33,6 +33,9 @@ namespace Micro.Tests
             Assert.Empty(Titles());
             unitOfWork.SaveChanges();
             Assert.Equal("Instagram", repository.Get(created.id).title);
+            unitOfWork.GetRepository<FeaturedOn, Social>().Create(new Social { title = "Press" });
+            unitOfWork.SaveChanges();
+            Assert.Equal("Press", TestDatabase.All<FeaturedOn>().Single().title);
 
             unitOfWork = NewUnitOfWork();
             unitOfWork.GetRepository<Social, Social>().Update(new Social { id = created.id, title = "Twitter" });
@@ -97,16 +100,19 @@ namespace Micro.Tests
             Assert.Equal(new[] { "20", "21", "22", "23", "24" }, lastPage.Select(s => s.title));
             Assert.Equal(25, totalCount);
 
-            Assert.Null(repository.GetAll(ref totalCount, null, byTitle, "", 4, 10));
-            Assert.Equal(0, totalCount);
+            Assert.Empty(repository.GetAll(ref totalCount, null, byTitle, "", 4, 10));
+            Assert.Equal(25, totalCount);
 
             var defaults = repository.GetPagedList(x => x.title != "00", byTitle, "", 0, 0);
             Assert.Equal(Enumerable.Range(1, 10).Select(i => i.ToString("00")), defaults.Select(s => s.title));
             Assert.Equal(24, defaults.TotalCount);
 
+            var byKey = repository.GetPagedList(x => x.title != "00", null, "", 3, 10);
+            Assert.Equal(new[] { "21", "22", "23", "24" }, byKey.Select(s => s.title));
+
             var pastLast = repository.GetPagedList(null, byTitle, "", 9, 5);
             Assert.Empty(pastLast);
-            Assert.Equal(0, pastLast.TotalCount);
+            Assert.Equal(25, pastLast.TotalCount);
         }
 
         [Fact]

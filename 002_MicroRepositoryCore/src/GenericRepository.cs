@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Data.Entity;
+using System.Data.Entity.Infrastructure;
 using AutoMapper;
 using Micro.Common.Model;
 using EntityFramework.BulkExtensions.Operations;
@@ -148,6 +149,11 @@ namespace Micro.Repository.Core
             // Find looks in the context first and only then queries; the key must be a single long
             // value.
             TEntity entity = dbSet.Find(identity);
+            // A key with no row leaves nothing to delete.
+            if (entity == null)
+            {
+                return;
+            }
             if (dbContext.Entry(entity).State == EntityState.Detached)
             {
                 dbSet.Attach(entity);
@@ -249,7 +255,7 @@ namespace Micro.Repository.Core
             // Paged reads are not tracked, so the records returned here cannot be passed straight
             // to Update without being attached.
             IQueryable<TEntity> query = dbSet.AsNoTracking();
-            IEnumerable<TModel> data = null;
+            IEnumerable<TModel> data = Enumerable.Empty<TModel>();
 
             // A page number or page size of zero or less falls back to the defaults (1 and 10).
             if (pageNumber <= 0)
@@ -285,13 +291,13 @@ namespace Micro.Repository.Core
                     mod += 1;
                 }
 
-                // A page past the last one skips the branch, so data stays null and totalCount
-                // stays 0.
+                totalCount = total;
+                // A page past the last one skips the branch, so data stays empty while
+                // totalCount still gives every matching row.
                 if (pageNumber <= mod)
                 {
                     // Page 3 with a page size of 10 skips 20 rows and takes 10.
                     var records = orderBy(query).Skip(pageSize * (pageNumber - 1)).Take(pageSize);
-                    totalCount = total;
                     if (mapping != null)
                     {
                         data = new MapperConfiguration(mapping)
@@ -316,13 +322,15 @@ namespace Micro.Repository.Core
                     mod += 1;
                 }
 
+                totalCount = total;
                 if (pageNumber <= mod)
                 {
-                    // Without orderBy the rows come in no set order, so pages may overlap or skip
-                    // rows. Entity Framework also refuses Skip on a query that has not been
-                    // ordered.
-                    var records = query.Skip(pageSize * (pageNumber - 1)).Take(pageSize);
-                    totalCount = total;
+                    // Without orderBy the rows are ordered by the entity's key, since Entity
+                    // Framework refuses Skip on a query that has not been ordered.
+                    var row = Expression.Parameter(typeof(TEntity), "x");
+                    var key = Expression.Lambda(Expression.Property(row, ((IObjectContextAdapter)dbContext).ObjectContext.CreateObjectSet<TEntity>().EntitySet.ElementType.KeyMembers[0].Name), row);
+                    var records = query.Provider.CreateQuery<TEntity>(Expression.Call(typeof(Queryable), "OrderBy", new[] { typeof(TEntity), key.ReturnType }, query.Expression, Expression.Quote(key)))
+                        .Skip(pageSize * (pageNumber - 1)).Take(pageSize);
                     if (mapping != null)
                     {
                         data = new MapperConfiguration(mapping)
@@ -350,6 +358,9 @@ namespace Micro.Repository.Core
             )
         {
             int totalCount = 0;
+            // GetAll reads with the same defaults for a page number or size of zero or less.
+            pageNumber = pageNumber <= 0 ? 1 : pageNumber;
+            pageSize = pageSize <= 0 ? 10 : pageSize;
             // totalCount is set by GetAll before the PagedList is built, because the arguments are
             // evaluated left to right.
             return new PagedList<TModel>(GetAll(ref totalCount, filter, orderBy, includeProperties, pageNumber, pageSize, mapping),

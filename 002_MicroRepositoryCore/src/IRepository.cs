@@ -27,7 +27,8 @@ namespace Micro.Repository.Core
         );
 
         /// <summary>
-        /// totalCount is 0 and the result is null when the requested page is past the last page.
+        /// totalCount is every matching row and the result is empty when the requested page is past
+        /// the last page.
         /// </summary>
         IEnumerable<TModel> GetAll(ref int totalCount,
             Expression<Func<TEntity, bool>> filter = null,

@@ -28,9 +28,8 @@ namespace Micro.Repository.Core
                 repositories = new Dictionary<Type, object>();
             }
 
-            var type = typeof(TModel);
-            // Repositories are cached by model type only: asking again with the same TModel but
-            // another TEntity returns the first repository, and the cast below fails.
+            // Repositories are cached by their entity and model types, so each pair gets its own.
+            var type = typeof(IRepository<TEntity, TModel>);
             if (!repositories.ContainsKey(type))
             {
                 repositories[type] = new GenericRepository<TEntity, TModel>(_context);
