@@ -19,6 +19,7 @@ namespace Micro.Tests
         public ReadOperationTests()
         {
             var oil = new PieceCategory { title = "Oil", isPublished = true, isDeleted = false };
+            var ink = new PieceCategory { title = "Ink" };
             ann = new Artist
             {
                 title = "Ann", mainImage = "ann.jpg", Position = "Painter", isPublished = true, priority = 1, dateCreated = DateTime.UtcNow,
@@ -44,8 +45,8 @@ namespace Micro.Tests
                 piece.Gallery = north;
                 piece.PieceCategory = oil;
             }
-            TestDatabase.Reset(dawn, dusk, hidden, deleted, hiddenArtist,
-                new PieceCategory { title = "Ink" }, new PieceCategory { title = "Old", isDeleted = true });
+            dusk.PieceCategory = ink;
+            TestDatabase.Reset(dawn, dusk, hidden, deleted, hiddenArtist, new PieceCategory { title = "Old", isDeleted = true });
             service = new AppService();
         }
 
@@ -78,6 +79,7 @@ namespace Micro.Tests
             Assert.Equal(new[] { "Dusk" }, piece.Gallery.Pieces.Select(p => p.Title));
             Assert.Equal(new[] { "http://img/d1.jpg" }, piece.Slides.Select(s => s.Image));
             Assert.Equal(dawn.id, piece.Slides[0].ItemId);
+            Assert.Equal("Ink", service.GetPiece(new IdRequest { Id = dusk.id }).Data.Category.Title);
         }
 
         [Fact]
@@ -189,6 +191,8 @@ namespace Micro.Tests
             Assert.Equal(new[] { "Dawn", "Dusk" }, all.Data.Pieces.Select(p => p.Title));
             Assert.Equal(new[] { "Ann" }, all.Data.Artists.Select(a => a.Title));
             Assert.Equal(new[] { "North" }, all.Data.Galleries.Select(g => g.Title));
+            Assert.Equal(new[] { "http://img/d1.jpg" }, all.Data.Pieces[0].Slides.Select(s => s.Image));
+            Assert.Equal(new[] { "http://img/s1.jpg" }, all.Data.Galleries[0].Slides.Select(s => s.Image));
         }
 
         [Fact]

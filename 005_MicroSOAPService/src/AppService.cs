@@ -23,7 +23,7 @@ namespace Micro.SOAP.Service
     /// body runs.
     /// </summary>
     [ValidateDataAnnotationsBehavior]
-    public class AppService :  IAppService
+    public class AppService :  IAppService, IDisposable
     {
         /// <summary>
         /// One context and unit of work is created per AppService instance and shared by every call
@@ -40,6 +40,15 @@ namespace Micro.SOAP.Service
         private const int defaultFeaturedItemsCount = 10;
         private const int defaultPageSize = 10;
         private const int defaultPageNumber = 1;
+
+        /// <summary>
+        /// Called by the host when it releases this instance; disposes the unit of work and its
+        /// context.
+        /// </summary>
+        public void Dispose()
+        {
+            ((IDisposable)unitOfWork).Dispose();
+        }
 
         #region Properties
         public string DefaultLanguage
@@ -293,17 +302,16 @@ namespace Micro.SOAP.Service
                             Year = y.date.Year,
                             Price = y.price,
                             IsLandscape = y.isLandscape ?? false,
-                            Category = (y.PieceCategory == null || y.PieceCategory.isDeleted.Value || !y.PieceCategory.isPublished.Value) ? null : new TitleResponse()
+                            Category = (y.PieceCategory == null || y.PieceCategory.isDeleted == true || y.PieceCategory.isPublished == false) ? null : new TitleResponse()
                             {
                                 Id = y.PieceCategory.id,
                                 Title = y.PieceCategory.title
                             }
                         }).Take(5).ToList()
                     };
-                    // isDeleted and isPublished are nullable on categories, and .Value throws on
-                    // null. A category row with either flag unset makes the whole call end in
-                    // Error instead of just hiding the category.
-                    data.Category = (item.PieceCategory == null || item.PieceCategory.isDeleted.Value || !item.PieceCategory.isPublished.Value) ? null : new TitleResponse()
+                    // isDeleted and isPublished are nullable on categories; as in GetPieceCategories,
+                    // an unset flag counts as published and not deleted.
+                    data.Category = (item.PieceCategory == null || item.PieceCategory.isDeleted == true || item.PieceCategory.isPublished == false) ? null : new TitleResponse()
                     {
                         Id = item.PieceCategory.id,
                         Title = item.PieceCategory.title
@@ -332,7 +340,7 @@ namespace Micro.SOAP.Service
                             Year = y.date.Year,
                             Price = y.price,
                             IsLandscape = y.isLandscape ?? false,
-                            Category = (y.PieceCategory == null || y.PieceCategory.isDeleted.Value || !y.PieceCategory.isPublished.Value) ? null : new TitleResponse()
+                            Category = (y.PieceCategory == null || y.PieceCategory.isDeleted == true || y.PieceCategory.isPublished == false) ? null : new TitleResponse()
                             {
                                 Id = y.PieceCategory.id,
                                 Title = y.PieceCategory.title
@@ -440,7 +448,7 @@ namespace Micro.SOAP.Service
                         Year = x.date.Year,
                         Price = x.price,
                         IsLandscape = x.isLandscape ?? false,
-                        Category = (x.PieceCategory == null || x.PieceCategory.isDeleted.Value || !x.PieceCategory.isPublished.Value) ? null : new TitleResponse()
+                        Category = (x.PieceCategory == null || x.PieceCategory.isDeleted == true || x.PieceCategory.isPublished == false) ? null : new TitleResponse()
                         {
                             Id = x.PieceCategory.id,
                             Title = x.PieceCategory.title
@@ -602,7 +610,7 @@ namespace Micro.SOAP.Service
             try
             {
                 // Here a null isPublished counts as published and a null isDeleted counts as not
-                // deleted. Other methods call .Value on these same flags and fail on null instead.
+                // deleted, as in the other methods that read these flags.
                 var pieceCategories = unitOfWork.GetRepository<PieceCategory, PieceCategory>().Get(x => (x.isPublished.HasValue ? x.isPublished.Value : true) && (x.isDeleted.HasValue ? !x.isDeleted.Value : true));
                 if (pieceCategories != null)
                 {
@@ -674,14 +682,14 @@ namespace Micro.SOAP.Service
                     data.FacebookLink = item.facebookLink;
                     data.InstagramLink = item.instagramLink;
                     data.TwitterLink = item.twitterLink;
-                    // ArtistCategory and Country flags are nullable. .Value throws when one is
-                    // unset, and the catch turns that into Error for the whole call.
-                    data.Category = (item.ArtistCategory == null || !item.ArtistCategory.isPublished.Value || item.ArtistCategory.isDeleted.Value) ? null : new TitleResponse()
+                    // ArtistCategory and Country flags are nullable; an unset flag counts as
+                    // published and not deleted.
+                    data.Category = (item.ArtistCategory == null || item.ArtistCategory.isPublished == false || item.ArtistCategory.isDeleted == true) ? null : new TitleResponse()
                     {
                         Id = item.ArtistCategory.id,
                         Title = item.ArtistCategory.title
                     };
-                    data.Country = (item.Country == null || !item.Country.isPublished.Value || item.Country.isDeleted.Value) ? null : new TitleResponse()
+                    data.Country = (item.Country == null || item.Country.isPublished == false || item.Country.isDeleted == true) ? null : new TitleResponse()
                     {
                         Id = item.Country.id,
                         Title = item.Country.title
@@ -705,7 +713,7 @@ namespace Micro.SOAP.Service
                         Year = y.date.Year,
                         Price = y.price,
                         IsLandscape = y.isLandscape ?? false,
-                        Category = (y.PieceCategory == null) ? null : new TitleResponse()
+                        Category = (y.PieceCategory == null || y.PieceCategory.isPublished == false || y.PieceCategory.isDeleted == true) ? null : new TitleResponse()
                         {
                             Id = y.PieceCategory.id,
                             Title = y.PieceCategory.title
@@ -780,12 +788,12 @@ namespace Micro.SOAP.Service
                             FacebookLink = x.facebookLink,
                             InstagramLink = x.instagramLink,
                             TwitterLink = x.twitterLink,
-                            Category = (x.ArtistCategory == null || !x.ArtistCategory.isPublished.Value || x.ArtistCategory.isDeleted.Value) ? null : new TitleResponse()
+                            Category = (x.ArtistCategory == null || x.ArtistCategory.isPublished == false || x.ArtistCategory.isDeleted == true) ? null : new TitleResponse()
                             {
                                 Id = x.ArtistCategory.id,
                                 Title = x.ArtistCategory.title
                             },
-                            Country = (x.Country == null || !x.Country.isPublished.Value || x.Country.isDeleted.Value) ? null : new TitleResponse()
+                            Country = (x.Country == null || x.Country.isPublished == false || x.Country.isDeleted == true) ? null : new TitleResponse()
                             {
                                 Id = x.Country.id,
                                 Title = x.Country.title
@@ -874,7 +882,7 @@ namespace Micro.SOAP.Service
                         Year = y.date.Year,
                         Price = y.price,
                         IsLandscape = y.isLandscape ?? false,
-                        Category = (y.PieceCategory == null || !y.PieceCategory.isPublished.Value || y.PieceCategory.isDeleted.Value) ? null : new TitleResponse()
+                        Category = (y.PieceCategory == null || y.PieceCategory.isPublished == false || y.PieceCategory.isDeleted == true) ? null : new TitleResponse()
                         {
                             Id = y.PieceCategory.id,
                             Title = y.PieceCategory.title
@@ -1064,7 +1072,7 @@ namespace Micro.SOAP.Service
                         Year = x.date.Year,
                         Price = x.price,
                         IsLandscape = x.isLandscape ?? false,
-                        Category = (x.PieceCategory == null || !x.PieceCategory.isPublished.Value || x.PieceCategory.isDeleted.Value) ? null : new TitleResponse()
+                        Category = (x.PieceCategory == null || x.PieceCategory.isPublished == false || x.PieceCategory.isDeleted == true) ? null : new TitleResponse()
                         {
                             Id = x.PieceCategory.id,
                             Title = x.PieceCategory.title
@@ -1089,7 +1097,7 @@ namespace Micro.SOAP.Service
                             Image = ImageBaseUrl + x.Gallery.image,
                             Location = x.Gallery.location,
                         },
-                        Slides = (x.PieceGalleries != null && x.PieceGalleries.Any()) ? x.PieceGalleries.Select(y => new SlideResponse()
+                        Slides = (x.PieceGalleries != null && x.PieceGalleries.Any()) ? x.PieceGalleries.Where(y => y.isPublished && !y.isDeleted).Select(y => new SlideResponse()
                         {
                             Id = y.id,
                             Image = ImageBaseUrl + y.image,
@@ -1118,12 +1126,12 @@ namespace Micro.SOAP.Service
                         FacebookLink = x.facebookLink,
                         InstagramLink = x.instagramLink,
                         TwitterLink = x.twitterLink,
-                        Category = (x.ArtistCategory == null || !x.ArtistCategory.isPublished.Value || x.ArtistCategory.isDeleted.Value) ? null : new TitleResponse()
+                        Category = (x.ArtistCategory == null || x.ArtistCategory.isPublished == false || x.ArtistCategory.isDeleted == true) ? null : new TitleResponse()
                         {
                             Id = x.ArtistCategory.id,
                             Title = x.ArtistCategory.title
                         },
-                        Country = (x.Country == null || !x.Country.isPublished.Value || x.Country.isDeleted.Value) ? null : new TitleResponse()
+                        Country = (x.Country == null || x.Country.isPublished == false || x.Country.isDeleted == true) ? null : new TitleResponse()
                         {
                             Id = x.Country.id,
                             Title = x.Country.title
@@ -1145,7 +1153,7 @@ namespace Micro.SOAP.Service
                         Description = x.description,
                         Image = ImageBaseUrl + x.image,
                         Location = x.location,
-                        Slides = x.GallerySlides != null ? x.GallerySlides.Select(y => new SlideResponse()
+                        Slides = x.GallerySlides != null ? x.GallerySlides.Where(y => y.isPublished && !y.isDeleted).Select(y => new SlideResponse()
                         {
                             Id = y.id,
                             Image = ImageBaseUrl + y.image,
@@ -1384,11 +1392,9 @@ namespace Micro.SOAP.Service
                 var ad = unitOfWork.GetRepository<Ad, Ad>().Get(x => x.id == request.Id && x.isPublished && !x.isDeleted).FirstOrDefault();
                 if (ad != null)
                 {
-                    // The counter is read, incremented in memory and written back through Update
-                    // and SaveChanges in one call.
-                    ad.clicks++;
-                    unitOfWork.GetRepository<Ad, Ad>().Update(ad);
-                    unitOfWork.SaveChanges();
+                    // The counter is incremented by the database in one update, so clicks recorded
+                    // at the same time are all counted.
+                    unitOfWork.GetRepository<Ad, Ad>().BulkUpdateWithQuery(x => x.id == ad.id, x => new Ad() { clicks = x.clicks + 1 });
 
                     data = true;
 
@@ -1618,7 +1624,7 @@ namespace Micro.SOAP.Service
                 // its own message and leaves Status at Failed.
                 if (!string.IsNullOrWhiteSpace(request.Email))
                 {
-                    Regex emailRegex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+                    Regex emailRegex = new Regex(@"^([\w\.\-\+]+)@([\w\-]+)((\.(\w){2,})+)$");
 
                     if (emailRegex.Match(request.Email).Success)
                     {

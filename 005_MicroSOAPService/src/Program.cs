@@ -18,6 +18,9 @@ namespace Micro.SOAP.Service
             {
                 host.Description.Behaviors.Add(new ValidateDataAnnotationsBehavior());
             }
+            // One AppService, and so one context, a call, as WCF gives on a binding without
+            // sessions; Mono's host would otherwise serve every call from one instance.
+            host.Description.Behaviors.Find<ServiceBehaviorAttribute>().InstanceContextMode = InstanceContextMode.PerCall;
             host.Open();
             foreach (var endpoint in host.Description.Endpoints)
             {
