@@ -266,6 +266,8 @@ namespace Micro.Sender
                 // instance is reused.
                 client.SendCompleted -= Client_SendComplete;
                 client.SendCompleted += Client_SendComplete;
+                // Once the send has completed, the message and the client are released.
+                client.SendCompleted += (sender, e) => { MailMessage.Dispose(); client.Dispose(); };
 
                 // Explicit credentials are used only when both user name and password are
                 // non-blank; otherwise the process identity is sent.
@@ -301,8 +303,9 @@ namespace Micro.Sender
                 EmailRequest Email = (EmailRequest)e.UserState;
                 if (e.Error != null)
                 {
-                    // On failure the error text overwrites the request body, so a caller still
-                    // holding this request sees the error in place of its content.
+                    logEngine.OnException(e.Error);
+                    // On failure the error is logged and its text overwrites the request body, so a
+                    // caller still holding this request sees the error in place of its content.
                     Email.Body = e.Error.ToString();
                 }
             }
