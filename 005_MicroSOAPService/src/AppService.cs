@@ -415,7 +415,7 @@ namespace Micro.SOAP.Service
                     (request.ArtistId.HasValue ? x.artistId == request.ArtistId.Value : true) &&
                     (request.PieceCategoryId.HasValue ? x.categoryId == request.PieceCategoryId.Value : true) &&
                     (!string.IsNullOrEmpty(request.Query) ? x.title.Contains(request.Query) || x.description.Contains(request.Query) || x.smallDescription.Contains(request.Query) || x.Artist.title.Contains(request.Query) || x.Gallery.title.Contains(request.Query) : true),
-                    q => q.OrderBy(x => x.priority).ThenByDescending(x => x.dateCreated), "PieceCategory, Artist, Gallery, PieceGalleries", request.PageNumber, request.PageSize)?.ToList();
+                    q => q.OrderBy(x => x.priority).ThenByDescending(x => x.dateCreated), "PieceCategory, Artist, Gallery, PieceGalleries", request.PageNumber, request.PageSize).ToList();
 
                 // Paging fields are filled only when the requested page has rows. A page number
                 // past the last page returns an empty Pieces list with TotalCount, PageNumber,
@@ -949,7 +949,7 @@ namespace Micro.SOAP.Service
 
                 // Gallery search matches Query as a substring of title or description; location is
                 // not searched here.
-                var items = unitOfWork.GetRepository<Gallery, Gallery>().GetAll(ref totalCount, x => x.isPublished && !x.isDeleted && (request.IsFeatured.HasValue ? x.isFeatured == request.IsFeatured.Value : true) && (!string.IsNullOrEmpty(request.Query) ? x.title.Contains(request.Query) || x.description.Contains(request.Query) : true), q => q.OrderBy(x => x.priority).ThenByDescending(x => x.dateCreated), "GallerySlides", request.PageNumber, request.PageSize)?.ToList();
+                var items = unitOfWork.GetRepository<Gallery, Gallery>().GetAll(ref totalCount, x => x.isPublished && !x.isDeleted && (request.IsFeatured.HasValue ? x.isFeatured == request.IsFeatured.Value : true) && (!string.IsNullOrEmpty(request.Query) ? x.title.Contains(request.Query) || x.description.Contains(request.Query) : true), q => q.OrderBy(x => x.priority).ThenByDescending(x => x.dateCreated), "GallerySlides", request.PageNumber, request.PageSize).ToList();
                 if (items != null && items.Count > 0)
                 {
                     data.TotalCount = totalCount;
@@ -1031,7 +1031,7 @@ namespace Micro.SOAP.Service
                     x.Gallery.description.Contains(request.Query) ||
                     x.PieceCategory.title.Contains(request.Query) ||
                     x.info.Contains(request.Query) : true),
-                    q => q.OrderBy(x => x.priority).ThenByDescending(x => x.dateCreated), "PieceCategory, Artist, Artist.ArtistCategory, Gallery, PieceGalleries", defaultPageNumber, 9)?.ToList();
+                    q => q.OrderBy(x => x.priority).ThenByDescending(x => x.dateCreated), "PieceCategory, Artist, Artist.ArtistCategory, Gallery, PieceGalleries", defaultPageNumber, 9).ToList();
 
                 // totalCount is passed by ref to all three searches, so each call overwrites the
                 // count from the one before. None of the three counts is copied into the response.
@@ -1044,14 +1044,14 @@ namespace Micro.SOAP.Service
                    x.Position.Contains(request.Query) ||
                    x.Country.title.Contains(request.Query) ||
                    x.ArtistCategory.title.Contains(request.Query) : true),
-                   q => q.OrderBy(x => x.priority).ThenByDescending(x => x.dateCreated), "ArtistCategory, Country", defaultPageNumber, 12)?.ToList();
+                   q => q.OrderBy(x => x.priority).ThenByDescending(x => x.dateCreated), "ArtistCategory, Country", defaultPageNumber, 12).ToList();
 
                 var galleries = unitOfWork.GetRepository<Gallery, Gallery>().GetAll(ref totalCount, x => x.isPublished && !x.isDeleted &&
                     (request.IsFeatured.HasValue ? x.isFeatured == request.IsFeatured.Value : true) &&
                     (!string.IsNullOrEmpty(request.Query) ? x.title.Contains(request.Query) ||
                     x.description.Contains(request.Query) ||
                     x.location.Contains(request.Query) : true),
-                    q => q.OrderBy(x => x.priority).ThenByDescending(x => x.dateCreated), "GallerySlides", defaultPageNumber, 9)?.ToList();
+                    q => q.OrderBy(x => x.priority).ThenByDescending(x => x.dateCreated), "GallerySlides", defaultPageNumber, 9).ToList();
 
                 if (pieces != null && pieces.Count > 0)
                 {
