@@ -1,5 +1,5 @@
 -- The tables that AppDBContext maps its entities to, for SQLite (which stands in for SQL Server).
--- Create a database with: sqlite3 app.db < 001_MicroDBContextModels/schema.sql
+-- Create a database with: sqlite3 app.db < Micro.DBContext.Models/schema.sql
 CREATE TABLE Miscellaneous (
     id INTEGER PRIMARY KEY,
     key NVARCHAR,
