@@ -284,17 +284,17 @@ namespace Micro.Repository.Core
                 // Pages are counted by rounding up: 25 rows with a page size of 10 give 3 pages.
                 int total = query.Count();
 
-                int mod = (int)total / pageSize;
+                int pageCount = total / pageSize;
 
                 if ((total % pageSize) != 0)
                 {
-                    mod += 1;
+                    pageCount += 1;
                 }
 
                 totalCount = total;
                 // A page past the last one skips the branch, so data stays empty while
                 // totalCount still gives every matching row.
-                if (pageNumber <= mod)
+                if (pageNumber <= pageCount)
                 {
                     // Page 3 with a page size of 10 skips 20 rows and takes 10.
                     var records = orderBy(query).Skip(pageSize * (pageNumber - 1)).Take(pageSize);
@@ -315,15 +315,15 @@ namespace Micro.Repository.Core
             {
                 int total = query.Count();
 
-                int mod = (int)total / pageSize;
+                int pageCount = total / pageSize;
 
                 if ((total % pageSize) != 0)
                 {
-                    mod += 1;
+                    pageCount += 1;
                 }
 
                 totalCount = total;
-                if (pageNumber <= mod)
+                if (pageNumber <= pageCount)
                 {
                     // Without orderBy the rows are ordered by the entity's key, since Entity
                     // Framework refuses Skip on a query that has not been ordered.

@@ -4,6 +4,7 @@ using Micro.Common.Model;
 using Micro.DBContext.Model.Models;
 using Micro.DBContext.Models;
 using Micro.Repository.Core;
+using Micro.SOAP.Model;
 using Micro.SOAP.Model.Response;
 using System;
 using System.Collections.Generic;
@@ -1459,7 +1460,7 @@ namespace Micro.SOAP.Service
                     data.CorporateInfos = (item.CorporateInfos != null && item.CorporateInfos.Any()) ? item.CorporateInfos.Select(y => new CorporateInfoResponse()
                     {
                         Key = y.key,
-                        Value = (!string.IsNullOrWhiteSpace(y.value)) ? (y.type == 1 || y.type == 4) ? y.value : ImageBaseUrl + y.value : ""
+                        Value = (!string.IsNullOrWhiteSpace(y.value)) ? (y.type == (int)InfoType.Text || y.type == (int)InfoType.TextArea) ? y.value : ImageBaseUrl + y.value : ""
                     }).ToList() : new List<CorporateInfoResponse>();
 
                     response.Status = (int)Status.Success;

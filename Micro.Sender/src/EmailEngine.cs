@@ -274,8 +274,7 @@ namespace Micro.Sender
                 if (!string.IsNullOrWhiteSpace(SMTP_UserName) && !string.IsNullOrWhiteSpace(SMTP_Password))
                 {
                     client.UseDefaultCredentials = false;
-                    var Credentials = new System.Net.NetworkCredential(SMTP_UserName, SMTP_Password);
-                    client.Credentials = Credentials;
+                    client.Credentials = new System.Net.NetworkCredential(SMTP_UserName, SMTP_Password);
                 }
                 else
                 {
