@@ -66,6 +66,14 @@ namespace Micro.Tests
         }
 
         [Fact]
+        public void DisposeReleasesTheServiceContext()
+        {
+            service.Dispose();
+
+            Assert.Equal((int)Status.Error, service.GetContentByKey(new ContentRequest { Key = "SLOGAN" }).Status);
+        }
+
+        [Fact]
         public void GetPieceAnswersThePieceWithItsRelatedPublishedRows()
         {
             var response = service.GetPiece(new IdRequest { Id = dawn.id });

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Micro.Repository.Core
 {
-    public class UnitOfWork<TContext> : IUnitOfWork 
+    public class UnitOfWork<TContext> : IUnitOfWork, IDisposable
         where TContext : DbContext
     {
         /// <summary>
